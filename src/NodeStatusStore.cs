@@ -34,7 +34,11 @@ namespace Solrovia.Status
                 };
                 lock (stateLookup)
                 {
-                    stateLookup.Add(address, state);
+                    // Another thread may have added the address since the lookup; keep its state.
+                    if (stateLookup.TryGetValue(address, out NodeState stored))
+                        state = stored;
+                    else
+                        stateLookup.Add(address, state);
                 }
             }
 

@@ -2,6 +2,8 @@ using Solrovia.Core.Contracts.Status;
 using Solrovia.Status;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Solrovia.Status.Tests
@@ -44,6 +46,17 @@ namespace Solrovia.Status.Tests
             Assert.Equal("X", created.Address);
             Assert.Equal(Undefined, created.State);
             Assert.Same(created, store.GetState("X"));
+
+            // Threads that ask for the same new address at once all get the one stored state.
+            for (var i = 0; i < 200; i++)
+            {
+                var address = "N" + i;
+                var states = new NodeState[4];
+                var start = new Barrier(states.Length);
+                Task.WaitAll(Enumerable.Range(0, states.Length).Select(t => Task.Factory.StartNew(
+                    () => { start.SignalAndWait(); states[t] = store.GetState(address); }, TaskCreationOptions.LongRunning)).ToArray());
+                Assert.All(states, s => Assert.Same(store.GetState(address), s));
+            }
         }
 
         [Fact]
