@@ -47,7 +47,7 @@ namespace Solrovia.Status
                 var state = GetState(node.Address);
                 // The flag is removed with AND-NOT, which leaves any other bits of State as they
                 // were.
-                if ((state.State | NodeStateEnum.NodeStateUndefinedValue) != 0)
+                if ((state.State & NodeStateEnum.NodeStateUndefinedValue) != 0)
                 {
                     // Remove the undefined flag
                     state.State &= ~NodeStateEnum.NodeStateUndefinedValue;
